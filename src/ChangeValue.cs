@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Keeps a Slider and an InputField on the same GameObject in step, seeded from a PlayerPrefs
+/// float.
+/// </summary>
+public class ChangeValue : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        m_slider = GetComponent<Slider>();
+        m_input = GetComponent<InputField>();
+
+        // A stored value of 0 is treated as unset, so a real saved 0 keeps the component's
+        // default.
+        float num = PlayerPrefs.GetFloat(pref);
+        if(m_slider != null)
+            m_slider.value = (num == 0 ? m_slider.value : num);
+        if (m_input != null)
+            m_input.text = (num == 0 ? m_input.text : num.ToString()); 
+    }
+	
+	public void SetValue(string val)
+    {
+        if(m_slider != null)
+        {
+            // float.Parse throws on text that is not a number, before the input field is updated.
+            m_slider.value = float.Parse(val);
+        }
+        if(m_input != null)
+        {
+            m_input.text = val;
+        } 
+    }
+    public void SetValue(float val)
+    {
+        if (m_input != null)
+        {
+            m_input.text = val.ToString();
+        }
+        if(m_slider != null)
+        {
+            m_slider.value = val;
+        }
+    }
+
+    Slider m_slider;
+    InputField m_input;
+    public string pref;
+}
