@@ -110,10 +110,10 @@ public class CharacterSelect : MonoBehaviour
 
         
 
-        // Hides the first five VELTENORBUTTONS values before the current skin's button is shown.
+        // Hides the first five PLAYSIDEBUTTONS values before the current skin's button is shown.
         for (int i = 0; i < 5; i++)
         { 
-            EnableAndDisableButton((VELTENORBUTTONS)i, false);
+            EnableAndDisableButton((PLAYSIDEBUTTONS)i, false);
         }
 
 		int ID = PlayerController.instance.skinInfo.Length;
@@ -414,11 +414,11 @@ public class CharacterSelect : MonoBehaviour
         PlayerPrefs.Save();
     }
 
-    void EnableAndDisableButton(VELTENORBUTTONS a_button, bool enable)
+    void EnableAndDisableButton(PLAYSIDEBUTTONS a_button, bool enable)
     {
         switch(a_button)
         {
-            case VELTENORBUTTONS.Bouncy: BouncyDownload.SetActive(enable); break;
+            case PLAYSIDEBUTTONS.Bouncy: BouncyDownload.SetActive(enable); break;
         }
     }
 

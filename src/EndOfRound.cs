@@ -56,6 +56,7 @@ public class EndOfRound : MonoBehaviour
         jackPotSlider.value = PlayerPrefs.GetInt("JackpotTurns",turnsBetweenJackpot);
         // The slider shows coins still missing for an unlock, e.g. 30 coins gives 20.
         this.coinSlider.value = 50 - GameController.instance.CoinParam;
+        characterUnlocks = PlayerPrefs.GetInt("TotalUnlocks");
 
     }
 

@@ -85,7 +85,7 @@ public class GameCenterHandler : MonoBehaviour
         if (Social.localUser.authenticated)
         {
             
-            PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+            PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
         }
     }
 }
