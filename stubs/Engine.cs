@@ -109,6 +109,11 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform))
+            {
+                UseRectTransform();
+                return transform;
+            }
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (r.type == typeof(RectTransform)) UseRectTransform();
                 else if (GetComponent(r.type) == null) AddComponent(r.type);
@@ -142,6 +147,7 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public T[] GetComponents<T>() { return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
