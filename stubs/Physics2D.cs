@@ -198,8 +198,8 @@ namespace UnityEngine
                             now[(a, b)] = ("Trigger", b, a);
                         continue;
                     }
-                    // Only a dynamic body is pushed, and only out of static or kinematic colliders.
-                    if (!ra || ra.isKinematic || rb && !rb.isKinematic)
+                    // Only a dynamic body is pushed, and only out of colliders on no other body.
+                    if (!ra || ra.isKinematic || rb)
                         continue;
                     bool vert = o.y < o.x;
                     float depth = vert ? o.y : o.x;
