@@ -31,7 +31,14 @@ public static class Program
         {
             int comment = line.IndexOf('#');
             string[] words = (comment >= 0 ? line.Substring(0, comment) : line).Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length > 0) Run(words);
+            try
+            {
+                if (words.Length > 0) Run(words);
+            }
+            catch (ArgumentException e)
+            {
+                Console.WriteLine(e.Message);
+            }
         }
         PlayerPrefs.Save();
         return 0;
@@ -56,6 +63,7 @@ public static class Program
                 break;
             case "click":
                 Button button = Find(w[1]).GetComponent<Button>();
+                if (button == null) throw new ArgumentException("no button at " + w[1]);
                 Frame(TouchPhase.Began, true);
                 Frame(TouchPhase.Ended, true, () =>
                 {
@@ -152,6 +160,12 @@ public static class Program
     {
         Console.WriteLine("state " + GameController.currentState + " timeScale " + Time.timeScale.ToString("0.##"));
         foreach (GameObject root in Engine.Roots()) Print(root, root.name);
+        PlayerObject[] players = PlayerController.instance.Players;
+        Color rope = PlayerController.instance.GetComponent<LineRenderer>().material.color;
+        Console.WriteLine("rope " + Vector3.Distance(players[0].transform.position, players[1].transform.position).ToString("0.0") + " colour " + rope);
+        List<GroundScorer> platforms = new List<GroundScorer>(UnityEngine.Object.FindObjectsOfType<GroundScorer>());
+        platforms.Sort((a, b) => a.groundID.CompareTo(b.groundID));
+        Console.WriteLine("platforms " + string.Join(" ", platforms.ConvertAll(p => p.groundID)) + " sky blend " + Scene.skyboxMat.GetFloat("_Blend").ToString("0.00"));
         List<string> played = AudioController.played;
         List<string> sounds = new List<string>();
         for (int i = soundsShown; i < played.Count; i++)
@@ -169,7 +183,7 @@ public static class Program
         if (!go.activeInHierarchy) return;
         foreach (Component c in go.GetComponents<Component>())
         {
-            if (c is Text text) Console.WriteLine(path + ": " + text.text);
+            if (c is Text text) Console.WriteLine(path + ": " + text.text.Replace("\n", "\\n"));
             else if (c is Button button) Console.WriteLine(path + (button.interactable ? " [button]" : " [locked]"));
             else if (c is Slider slider) Console.WriteLine(path + " slider " + slider.value.ToString("0.##"));
             else if (c is InputField field) Console.WriteLine(path + " field " + field.text);
