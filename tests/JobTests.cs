@@ -66,12 +66,14 @@ public class JobTests
     [Fact]
     public void TheRopeColoursWithItsStretchAndPullsTheOtherPlayer()
     {
-        Host run = Host.Run(Play + "tap\nframes 30\nhold 45\nframes 60\nshow\nhold 20\nframes 150\nshow\n", Seen);
+        Host run = Host.Run(Play + Fall.Replace("300", "30") + "show\nframes 130\nshow\nframes 30\nshow\n", Seen);
         Assert.Contains("colour RGBA(0.500, 0.500, 0.500, 1.000)", run.Screens[0]);
-        Assert.Contains("Player2 at (11.2, 0.5)", run.Screens[0]);
-        Assert.DoesNotContain("colour RGBA(0.500, 0.500, 0.500, 1.000)", run.Screens[1]);
-        // Player 2 did not jump again, yet player 1 falling past the rope's length drags it back.
-        Assert.True(At(run.Screens[1], "Player2")[0] < 11f);
+        // Past its length of 20 the rope turns from green to red over its tolerance of 10.
+        Assert.Matches(@"rope 2\d\.\d colour RGBA\(0\.\d+, 0\.\d+, 0\.000", run.Screens[1]);
+        Assert.Contains("colour RGBA(1.000, 0.000, 0.000, 1.000)", run.Screens[2]);
+        // Player 1 stood still on its platform; the falling player 2 has dragged it off.
+        Assert.Contains("Player1 at (-0.3, 0.5) turn", run.Screens[0]);
+        Assert.True(At(run.Screens[2], "Player1")[0] > 3f);
     }
 
     [Fact]
