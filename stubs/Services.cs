@@ -44,6 +44,7 @@ public static class AdManager
 
     public static void ShowIntersitialAd(Action onDone, Action onFail)
     {
+        Console.Error.WriteLine("Interstitial ad shown");
         onDone();
     }
 
