@@ -28,8 +28,10 @@ public class Host
         return file;
     }
 
+    // An exception in a script is logged by the engine, as Unity does; here it fails the test.
     public static Host Finish(string file, string output, string errors)
     {
+        if (errors.Contains("Error: ")) throw new Exception(errors);
         Host host = new Host { Output = output, Errors = errors };
         foreach (string line in File.ReadAllLines(file))
             host.Prefs[line.Split('\t')[0]] = line.Split('\t')[2];
