@@ -60,12 +60,6 @@ namespace UnityEngine
                 if (c is T t && !c.destroyed && !c.gameObject.isPrefab && c.gameObject.activeInHierarchy) found.Add(t);
             return found.ToArray();
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
     }
 
     public class GameObject : Object
@@ -220,7 +214,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Transform : Component, IEnumerable
@@ -232,8 +225,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
         public Vector3 position
@@ -248,7 +239,6 @@ namespace UnityEngine
         }
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -323,7 +313,6 @@ namespace UnityEngine
             return Engine.Run(this, (IEnumerator)Engine.Find(GetType(), methodName, 0).Invoke(this, null), methodName);
         }
         public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(r => r.owner == this && r.name == methodName); }
-        public void StopCoroutine(Coroutine routine) { Engine.routines.Remove(routine.routine); }
         public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
     }
 
@@ -353,7 +342,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
     }
@@ -732,7 +720,6 @@ namespace UnityEngine.SceneManagement
         // The host registers the code that builds a scene's objects.
         public static void AddScene(int buildIndex, Action builder) { builders[buildIndex] = builder; }
         public static void LoadScene(int sceneBuildIndex) { pending = sceneBuildIndex; }
-        public static Scene GetActiveScene() { return active; }
 
         internal static void Changed(Scene old)
         {

@@ -146,7 +146,6 @@ namespace UnityEngine
         }
 
         public void SetTexture(string property, Texture texture) { textures[property] = texture; }
-        public Texture GetTexture(string property) { return textures.TryGetValue(property, out Texture t) ? t : null; }
         public void SetFloat(string property, float value) { floats[property] = value; }
         public float GetFloat(string property) { return floats.TryGetValue(property, out float f) ? f : 0f; }
     }
@@ -169,7 +168,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
@@ -184,7 +182,6 @@ namespace UnityEngine
         }
         public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
 
@@ -205,17 +202,15 @@ namespace UnityEngine
         public void Play(string stateName) { state = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
         public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
     }
 
     public class ParticleSystem : Component
     {
         public float startSize = 1f;
-        public bool isPlaying { get; private set; }
+        public bool isPlaying;
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }

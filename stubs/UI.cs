@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 
         public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
