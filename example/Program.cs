@@ -49,7 +49,7 @@ public static class Program
         switch (w[0])
         {
             case "frames":
-                for (int i = 0; i < int.Parse(w[1]) && !Engine.QuitRequested; i++) Frame(null, false);
+                for (int i = 0; i < int.Parse(w[1]) && !Engine.QuitRequested; i++) Frame(null, Centre, false);
                 break;
             case "tap":
                 Press(0, w.Length > 2 ? Point(w[1], w[2]) : Centre);
@@ -64,8 +64,8 @@ public static class Program
             case "click":
                 Button button = Find(w[1]).GetComponent<Button>();
                 if (button == null) throw new ArgumentException("no button at " + w[1]);
-                Frame(TouchPhase.Began, true);
-                Frame(TouchPhase.Ended, true, () =>
+                Frame(TouchPhase.Began, Centre, true);
+                Frame(TouchPhase.Ended, Centre, true, () =>
                 {
                     if (button.gameObject.activeInHierarchy && button.interactable) button.onClick.Invoke();
                 });
@@ -74,16 +74,16 @@ public static class Program
                 GameObject dragged = Find(w[1]);
                 ScrollRect scroll = dragged.GetComponent<ScrollRect>();
                 float dx = float.Parse(w[2]);
-                Frame(TouchPhase.Began, true, () =>
+                Frame(TouchPhase.Began, Centre, true, () =>
                 {
                     foreach (IBeginDragHandler h in dragged.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(new PointerEventData(EventSystem.current));
                 });
-                Frame(TouchPhase.Moved, true, () =>
+                Frame(TouchPhase.Moved, Centre, true, () =>
                 {
                     scroll.content.anchoredPosition += new Vector2(dx, 0);
                     scroll.velocity = new Vector2(dx, 0);
                 });
-                Frame(TouchPhase.Ended, true, () =>
+                Frame(TouchPhase.Ended, Centre, true, () =>
                 {
                     foreach (IEndDragHandler h in dragged.GetComponents<IEndDragHandler>()) h.OnEndDrag(new PointerEventData(EventSystem.current));
                 });
@@ -91,7 +91,7 @@ public static class Program
             case "type":
                 InputField field = Find(w[1]).GetComponent<InputField>();
                 string text = w.Length > 2 ? string.Join(" ", w, 2, w.Length - 2) : "";
-                Frame(null, false, () =>
+                Frame(null, Centre, false, () =>
                 {
                     field.text = text;
                     field.onEndEdit.Invoke(text);
@@ -99,7 +99,7 @@ public static class Program
                 break;
             case "slide":
                 Slider slider = Find(w[1]).GetComponent<Slider>();
-                Frame(null, false, () => slider.value = float.Parse(w[2]));
+                Frame(null, Centre, false, () => slider.value = float.Parse(w[2]));
                 break;
             case "show":
                 Show();
@@ -118,20 +118,14 @@ public static class Program
     // A touch on the game: Began, held frames Stationary, then Ended.
     static void Press(int held, Vector2 at)
     {
-        Input.Set(TouchPhase.Began, at, false);
-        Step(null);
-        for (int i = 0; i < held; i++)
-        {
-            Input.Set(TouchPhase.Stationary, at, false);
-            Step(null);
-        }
-        Input.Set(TouchPhase.Ended, at, false);
-        Step(null);
+        Frame(TouchPhase.Began, at, false);
+        for (int i = 0; i < held; i++) Frame(TouchPhase.Stationary, at, false);
+        Frame(TouchPhase.Ended, at, false);
     }
 
-    static void Frame(TouchPhase? phase, bool onUI, Action beforeUpdate = null)
+    static void Frame(TouchPhase? phase, Vector2 at, bool onUI, Action beforeUpdate = null)
     {
-        Input.Set(phase, Centre, onUI);
+        Input.Set(phase, at, onUI);
         Step(beforeUpdate);
     }
 
@@ -139,7 +133,6 @@ public static class Program
     {
         if (Engine.QuitRequested) return;
         Engine.Step(beforeUpdate);
-        Input.Set(null, Centre, false);
     }
 
     // A scene path: root name, then child names, separated by '/'.

@@ -292,7 +292,7 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class Coroutine : YieldInstruction { internal Engine.Routine routine; }
+    public class Coroutine : YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction
     {
@@ -447,7 +447,7 @@ namespace UnityEngine
             r.stack.Push(routine);
             routines.Add(r);
             Advance(r);
-            return new Coroutine { routine = r };
+            return new Coroutine();
         }
 
         static void Advance(Routine r)
@@ -481,7 +481,6 @@ namespace UnityEngine
                 bool ready = endOfFrame ? r.wait is WaitForEndOfFrame
                     : r.wait is WaitForSeconds ? Time.time >= r.until
                     : r.wait is WaitForSecondsRealtime ? Time.unscaledTime >= r.until
-                    : r.wait is Coroutine c ? !routines.Contains(c.routine)
                     : !(r.wait is WaitForEndOfFrame) && r.frame < Time.frameCount;
                 if (ready) Advance(r);
             }
@@ -611,20 +610,12 @@ namespace UnityEngine
                     if (pair.Key is Behaviour b) ((Behaviour)pair.Value).enabled = b.enabled;
                 }
             clone.name = source.name + "(Clone)";
-            Transform t = clone.transform;
-            t.localPosition = source.transform.position;
-            t.localRotation = source.transform.rotation;
-            if (parent != null)
+            if (parent == null || worldPositionStays)
             {
-                if (worldPositionStays) t.SetParent(parent, true);
-                else
-                {
-                    t.localPosition = source.transform.localPosition;
-                    t.localRotation = source.transform.localRotation;
-                    t.parentT = parent;
-                    parent.children.Add(t);
-                }
+                clone.transform.localPosition = source.transform.position;
+                clone.transform.localRotation = source.transform.rotation;
             }
+            if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
             if (clone.live && clone.activeInHierarchy) Engine.SetLive(clone, true);
             return original is GameObject ? clone : map[original];
         }
