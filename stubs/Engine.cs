@@ -522,7 +522,15 @@ namespace UnityEngine
             }
             Time.inFixedStep = false;
             RunStarts();
-            if (beforeUpdate != null) beforeUpdate();
+            // The host's UI events (a click, an edit, a drag): a script's exception is logged and the frame goes on.
+            try
+            {
+                if (beforeUpdate != null) beforeUpdate();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+            }
             Broadcast("Update");
             Resume(false);
             Broadcast("LateUpdate");

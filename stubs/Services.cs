@@ -1,5 +1,6 @@
 // Stand-ins for the audio asset (AudioController), the ad network (AdManager) and the store (IAPManager): they play, show and sell nothing.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,7 +21,7 @@ public static class AudioController
     }
 }
 
-// Stand-in ad network: ads are always ready and end at once.
+// Stand-in ad network: ads are always ready; a video ad ends on the next frame.
 public static class AdManager
 {
     public enum VideoOutcome { Success, FetchFail, Cancel }
@@ -48,14 +49,16 @@ public static class AdManager
         onDone();
     }
 
+    // The outcome comes on the next frame, once the ad has been shown.
     public static void ShowVideoAd(Action onSuccess, Action onFetchFail, Action onCancel)
     {
-        if (videoOutcome == VideoOutcome.FetchFail)
-            onFetchFail();
-        else if (videoOutcome == VideoOutcome.Cancel)
-            onCancel();
-        else
-            onSuccess();
+        Engine.Run(null, NextFrame(videoOutcome == VideoOutcome.FetchFail ? onFetchFail : videoOutcome == VideoOutcome.Cancel ? onCancel : onSuccess), null);
+    }
+
+    static IEnumerator NextFrame(Action outcome)
+    {
+        yield return null;
+        outcome();
     }
 }
 

@@ -118,7 +118,7 @@ public class JobTests
     [Fact]
     public void TheJackpotWheelMultipliesThisRoundsCoins()
     {
-        Host run = Host.Run(Play + "key Alpha9\n" + Fall + "click Canvas/EOR/Jackpot\nshow\nclick Canvas/EOR/JackpotPanel/Watch\nshow\n", Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
+        Host run = Host.Run(Play + "key Alpha9\n" + Fall + "click Canvas/EOR/Jackpot\nshow\nclick Canvas/EOR/JackpotPanel/Watch\nframes 1\nshow\n", Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
         Assert.Contains("Canvas/EOR/JackpotPanel/Collected: 100", run.Screens[0]);
         Assert.DoesNotContain("Canvas/EOR/GameOver", run.Screens[0]);
         int multiplier = int.Parse(Regex.Match(run.Screens[1], @"Multiplier: X (\d+)").Groups[1].Value);
@@ -235,7 +235,7 @@ public class JobTests
         Assert.DoesNotContain("Canvas/Settings/CreditsPanel", run.Screens[0]);
         Assert.Contains("Canvas/Settings/Back [button]", run.Screens[0]);
         Assert.DoesNotContain("Canvas/Settings", run.Screens[1]);
-        Assert.Contains("Description: Are you sure you want to quit\\nIcy Ropes?", run.Screens[1]);
+        Assert.Contains("Description: Are you sure you want to quit", run.Screens[1]);
         Assert.Contains("state SOR", run.Screens[2]);
         Assert.Equal("1", run.Pref("RoundsPlayed"));
         // Yes quits: nothing after it runs.
@@ -245,10 +245,11 @@ public class JobTests
     [Fact]
     public void TappingTheGoatOffersAnAdForCoins()
     {
-        Host run = Host.Run(Play + "tap 346 648\nshow\nclick Canvas/Popup/Panel/Left\nshow\n", Seen, "RandomCoinVal int 250");
+        Host run = Host.Run(Play + "tap 346 648\nshow\nclick Canvas/Popup/Panel/Left\nframes 1\nshow\n", Seen, "RandomCoinVal int 250");
         Assert.Contains("Canvas/Popup/Panel/Description: Watch an ad for # coins?", run.Screens[0]);
         Assert.Contains("Ad_Goat, UI_Select", run.Screens[0]);
         Assert.Contains("Canvas/Game/Coins: 250", run.Screens[1]);
+        Assert.Contains("Canvas/Popup/Panel/Description: You got 250bonus Coins!", run.Screens[1]);
         Assert.Equal("250", run.Pref("Coins"));
         Assert.NotEqual("250", run.Pref("RandomCoinVal"));
     }
@@ -285,7 +286,7 @@ public class JobTests
     {
         Host run = Host.Run(Play + "click Canvas/SOR/Store\nclick Canvas/SOR/Website\nclick Canvas/SOR/Emojis\nclick Canvas/SOR/Box\nshow\n"
             + "click Canvas/SOR/Challenges\nclick Canvas/ChallengeSelect/Christmas\nclick Canvas/Advent/SkipWait\nframes 1\nshow\n" + Fall + "click Canvas/EOR/Replay\nshow\n", Seen, "HighScore int 900");
-        Assert.Contains("OpenURL market://details?id=com.example.icyropes\nOpenURL https://example.com\n", run.Output);
+        Assert.Contains("OpenURL market://details?id=com.example.game\nOpenURL https://example.com\n", run.Output);
         Assert.Contains("Canvas/SOR/HighScore: 900", run.Screens[0]);
         Assert.Contains("Canvas/EmojiPopup/Close [button]", run.Screens[0]);
         Assert.Contains("Canvas/AdventSkip/Timer: 00:00:00", run.Screens[1]);

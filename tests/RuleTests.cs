@@ -44,7 +44,7 @@ public class RuleTests
         Assert.Contains("Canvas/EOR/Jackpot [locked]", run.Screens[0]);
         Assert.Equal("4", run.Pref("JackpotTurns"));
         // A spin starts the count again at the full gap.
-        run = Host.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\ntap\nframes 2\n", Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
+        run = Host.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\nframes 1\ntap\nframes 2\n", Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
         Assert.Equal("10", run.Pref("JackpotTurns"));
         // Out of turns but no coins this round: the wheel says why instead of opening.
         run = Host.Run(Play + Fall + "click Canvas/EOR/Jackpot\nshow\n", Seen, "RoundsPlayed int 7", "JackpotTurns int 1", "Coins int 500");
@@ -55,18 +55,19 @@ public class RuleTests
     [Fact]
     public void ASkippedOrFailedAdGivesNoReward()
     {
-        Host run = InProcess.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\nshow\ntap\nframes 2\n",
+        Host run = InProcess.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\nframes 1\nshow\ntap\nframes 2\n",
             set => set("AdManager", "videoOutcome", 2), Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
         Assert.Contains("Canvas/Popup/Panel/Description: No reward given because ad was skipped", run.Screens[0]);
         Assert.Contains("Canvas/EOR/JackpotPanel/Added: \n", run.Screens[0]);
         Assert.Equal("100", run.Pref("Coins"));
         Assert.Equal("10", run.Pref("JackpotTurns"));
-        run = InProcess.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\nshow\n",
+        run = InProcess.Run(ToEndOfRound + "click Canvas/EOR/Jackpot\nclick Canvas/EOR/JackpotPanel/Watch\nframes 1\nshow\n",
             set => set("AdManager", "videoOutcome", 1), Seen, "RoundsPlayed int 7", "JackpotTurns int 1");
         Assert.DoesNotContain("Canvas/Popup", run.Screens[0]);
         Assert.Equal("100", run.Pref("Coins"));
-        run = InProcess.Run(Play + "tap 346 648\nclick Canvas/Popup/Panel/Left\nshow\n", set => set("AdManager", "videoOutcome", 2), Seen, "RandomCoinVal int 250");
+        run = InProcess.Run(Play + "tap 346 648\nclick Canvas/Popup/Panel/Left\nframes 1\nshow\n", set => set("AdManager", "videoOutcome", 2), Seen, "RandomCoinVal int 250");
         Assert.Contains("Canvas/Game/Coins: 0", run.Screens[0]);
+        Assert.Contains("Canvas/Popup/Panel/Description: No reward given because ad was skipped", run.Screens[0]);
     }
 
     [Fact]
