@@ -23,10 +23,11 @@ public class ChangeValue : MonoBehaviour {
 	
 	public void SetValue(string val)
     {
-        if(m_slider != null)
+        float num;
+        // Text that is not a number, such as an emptied field, leaves the slider as it was.
+        if(m_slider != null && float.TryParse(val, out num))
         {
-            // float.Parse throws on text that is not a number, before the input field is updated.
-            m_slider.value = float.Parse(val);
+            m_slider.value = num;
         }
         if(m_input != null)
         {

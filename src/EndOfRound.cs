@@ -168,8 +168,8 @@ public class EndOfRound : MonoBehaviour
 
         PlayerPrefs.Save();
 
-        StopCoroutine("LerpSliders");
-        coinSlider.value = GameController.instance.CoinParam;
+        StopAllCoroutines();
+        coinSlider.value = this.unlockCost - GameController.instance.CoinParam;
         jackPotSlider.value = this.turnsUntilJackpot;
 
     }
@@ -292,8 +292,8 @@ public class EndOfRound : MonoBehaviour
         {
             AudioController.Play("Bonus");
             AudioController.Play("UI_Purchase");
-            // Rolls 0..100 inclusive, because the int overload excludes the maximum.
-            int randomVal = Random.Range(0, 101);
+            // Rolls 0..99, because the int overload excludes the maximum.
+            int randomVal = Random.Range(0, 100);
 
             // Index i is a rarity. rarityUnlocks[i] is the unlock count required before that
             // rarity can be drawn, and unlockChance[i] is its roll threshold.
@@ -332,8 +332,7 @@ public class EndOfRound : MonoBehaviour
                     break;
                 }
             }
-            // The cost and the counter apply whenever any pool is non-empty, even if the roll
-            // matched no rarity.
+            // The cost and the counter apply whenever any pool is non-empty.
             GameController.instance.CoinParam -= unlockCost;
             characterUnlocks++;
             PlayerPrefs.SetInt("TotalUnlocks", characterUnlocks);

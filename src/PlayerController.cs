@@ -294,6 +294,7 @@ public class PlayerController : MonoBehaviour {
         if (!connected) {
             if(Players[0].isGrounded && Players[1].isGrounded) {
                 stretchTime = 0;
+                timeStayingStill = 0;
                 connected = true;
             }else {
                 return;

@@ -360,6 +360,7 @@ public class PlayerObject : MonoBehaviour
                 }
                 jumpStartPos = transform.position;
                 currentJumpCurve = PlayerVars.instance.jumpCurve;
+                jumpStartDifference = curveMultiplier;
 
                 // When this player is behind the other, the base jump curve is stretched uniformly
                 // so the leap clears the extra gap. With a last key time of 4 and a gap of 2, the
@@ -369,9 +370,8 @@ public class PlayerObject : MonoBehaviour
                     float difference = Mathf.Abs(transform.position.x - otherPlayerObject.transform.position.x);
                     int newLength = currentJumpCurve.length;
                     curveMultiplier = 1 + difference / currentJumpCurve.keys[currentJumpCurve.length-1].time;
-                    // Kept so FixedUpdate can scale the release velocity for a stretched jump. It
-                    // stays below 1 only when no stretch happened, and there Mathf.Max(1, ...)
-                    // applies.
+                    // Kept so FixedUpdate can scale the release velocity for a stretched jump. Each
+                    // jump starts it at 1, so an unstretched jump is not scaled.
                     jumpStartDifference = curveMultiplier;
                     Keyframe[] newKeys = new Keyframe[newLength];
                     for (int i = 0; i < newLength; i++)
@@ -828,6 +828,7 @@ public class PlayerObject : MonoBehaviour
         }
 
         bool flatGround = false;
+        collisionTimer += Time.deltaTime;
 
         foreach (ContactPoint2D cp in col.contacts)
         {

@@ -39,7 +39,7 @@ public class SkyBoxTile : MonoBehaviour {
 			}
 			j++;
 			skyboxTileInstances[j] = Instantiate(skyboxTiles[i], transform, false) as GameObject; 
-			if(i == 0) {
+			if(j == 0) {
 				skyboxTileInstances[j].transform.localPosition = Vector3.zero;
 			}
 			else {
@@ -100,11 +100,11 @@ public class SkyBoxTile : MonoBehaviour {
 		lerpVal = lerpDir == 1 ? lerpVal : 1 - lerpVal;
 		skyboxMat.SetFloat("_Blend", lerpVal);
 
-		// Past shuffle tile widths, the array shifts by one and its last entry is placed one
-		// offset beyond the entry before it. Shuffle then grows, so the next recycle comes one
+		// Past shuffle tile widths, the array shifts by one, and its first entry moves to the end,
+		// one offset beyond the entry before it. Shuffle then grows, so the next recycle comes one
 		// width later.
 		if(Mathf.Abs(moveObj.x) / offset > shuffle) {
-			GameObject tempStore = skyboxTileInstances[skyboxTileInstances.Length - 2];
+			GameObject tempStore = skyboxTileInstances[0];
 			for(int i = 0; i < skyboxTileInstances.Length - 1; i ++) {
 				skyboxTileInstances[i] = skyboxTileInstances[i + 1];
 			}

@@ -29,6 +29,8 @@ public class UnlockTimer : MonoBehaviour {
             return;
         }
         remainingTime = unlockTime - DateTime.Now;
+        if (remainingTime < TimeSpan.Zero)
+            remainingTime = TimeSpan.Zero;
         // Only hours, minutes and seconds are shown, so 1 day 2 hours displays as "02:00:00".
         timerText.text = remainingTime.Hours.ToString("00") + ":" + remainingTime.Minutes.ToString("00") + ":" + remainingTime.Seconds.ToString("00");
     }

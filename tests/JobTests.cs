@@ -45,12 +45,15 @@ public class JobTests
     [Fact]
     public void AHeldJumpCarriesThePlayerOnTurnToTheNextPlatformAndPassesTheTurn()
     {
-        Host run = Host.Run(Play + "hold 45\nframes 60\nshow\n", Seen);
+        Host run = Host.Run(Play + "hold 45\nframes 60\nshow\ntap\nframes 30\nhold 10\nframes 10\nshow\n", Seen);
         float[] player1 = At(run.Screens[0], "Player1");
         Assert.InRange(player1[0], 7f, 13f);
         Assert.Equal(0.5f, player1[1], 1);
         Assert.Contains("Player2 at (1.0, 0.5) turn", run.Screens[0]);
         Assert.Contains("Jump, VO_Exert", run.Screens[0]);
+        // Player 2 hops short, so player 1 jumps from ahead, unstretched, and drops at the plain
+        // release speed.
+        Assert.Contains("Player1 at (14.2, 2.1)", run.Screens[1]);
     }
 
     [Fact]
