@@ -518,7 +518,7 @@ public class PlayerObject : MonoBehaviour
         {
             if (skin.playerTrail != null)
             {
-                trailObject = Instantiate(skin.playerTrail.gameObject, transform) as GameObject;
+                trailObject = Instantiate(skin.playerTrail.gameObject, transform);
             }
             else
             {
@@ -531,7 +531,7 @@ public class PlayerObject : MonoBehaviour
         {
             if (skin.playerTrail != null)
             {
-                trailObject = Instantiate(skin.playerTrail2.gameObject, transform) as GameObject;
+                trailObject = Instantiate(skin.playerTrail2.gameObject, transform);
             }
             else
             {

@@ -17,7 +17,7 @@ public class ScrollEndSnap : MonoBehaviour, IEndDragHandler, IEventSystemHandler
 		float innerArea = layoutInfo.GetComponent<RectTransform>().sizeDelta.x - layoutInfo.padding.left - layoutInfo.padding.right;
 		// This is the width of one slot: the inner width of the layout divided by the number of
 		// skins. For example, width 1000 with no padding and 5 skins gives 200.
-		intervals = innerArea / (float)PlayerController.instance.skinInfo.Length;
+		intervals = innerArea / PlayerController.instance.skinInfo.Length;
 	}
 
 	// To Check Whether a scroll has ended, and then move the view to the nearest position

@@ -28,7 +28,7 @@ public class SkyBoxTile : MonoBehaviour {
 		skyboxTileInstances = new GameObject[skyboxTiles.Length * 2];
 		int j = 0;
 		for(int i = 0; i < skyboxTiles.Length; i ++) {
-			skyboxTileInstances[j] = Instantiate(skyboxTiles[i], transform, false) as GameObject; 
+			skyboxTileInstances[j] = Instantiate(skyboxTiles[i], transform, false); 
 			if(i == 0) {
 				skyboxTileInstances[j].transform.localPosition = Vector3.zero;
 			}
@@ -38,7 +38,7 @@ public class SkyBoxTile : MonoBehaviour {
 				skyboxTileInstances[j].transform.position = tileSpawn;
 			}
 			j++;
-			skyboxTileInstances[j] = Instantiate(skyboxTiles[i], transform, false) as GameObject; 
+			skyboxTileInstances[j] = Instantiate(skyboxTiles[i], transform, false); 
 			if(j == 0) {
 				skyboxTileInstances[j].transform.localPosition = Vector3.zero;
 			}
