@@ -380,8 +380,7 @@ public class CharacterSelect : MonoBehaviour
 
                 cost.text = "Select";
                 cost.GetComponentInParent<Button>().onClick.RemoveAllListeners();
-                int final = i;
-                cost.GetComponentInParent<Button>().onClick.AddListener(delegate { Select(final); });
+                cost.GetComponentInParent<Button>().onClick.AddListener(delegate { Select(i); });
                 EpicPanel.SetActive(false);
 
                 // Buying an epic skin also turns ads off.

@@ -222,7 +222,7 @@ public class EndOfRound : MonoBehaviour
 
         // One above the gap so that OnDisable's decrement restarts the countdown at exactly
         // turnsBetweenJackpot.
-        this.turnsUntilJackpot =  this.turnsUntilJackpot = this.turnsBetweenJackpot + 1;
+        this.turnsUntilJackpot = this.turnsBetweenJackpot + 1;
         this.createJackpotIllusion();
         
     }

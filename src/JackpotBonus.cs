@@ -83,11 +83,9 @@ public class JackpotBonus : MonoBehaviour {
     {
         AdManager.ShowVideoAd( ()=>
         {//On Success
-            int playerCoinParam = coinsToAdd;
+            GameController.instance.CoinParam += coinsToAdd;
 
-            GameController.instance.CoinParam += playerCoinParam;
-
-            UIPopup.DisplayTextSingleButton( "You got " + playerCoinParam.ToString() + "bonus Coins!", "Okay");
+            UIPopup.DisplayTextSingleButton( "You got " + coinsToAdd.ToString() + "bonus Coins!", "Okay");
             
             PlayerController.instance.coinsCollectedThisRound = 0;
         },

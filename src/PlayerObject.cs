@@ -116,7 +116,6 @@ public class PlayerObject : MonoBehaviour
         // This prewarms the shared wall-hit pool with 10 instances. All are taken out before any
         // is recycled, so 10 distinct objects get created rather than one reused object.
         GameObject[] temp = new GameObject[10];
-        GameObject[] temp2 = new GameObject[10];
 
         // The pool is static and shared by both players, so only the player who starts with the
         // turn clears it. Otherwise the second Start would wipe the first one's prewarm.
