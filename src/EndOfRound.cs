@@ -55,7 +55,7 @@ public class EndOfRound : MonoBehaviour
         // saved, it starts at the full gap.
         jackPotSlider.value = PlayerPrefs.GetInt("JackpotTurns",turnsBetweenJackpot);
         // The slider shows coins still missing for an unlock, e.g. 30 coins gives 20.
-        this.coinSlider.value = 50 - GameController.instance.CoinParam;
+        this.coinSlider.value = this.unlockCost - GameController.instance.CoinParam;
         characterUnlocks = PlayerPrefs.GetInt("TotalUnlocks");
 
     }

@@ -223,7 +223,7 @@ public class PlayerController : MonoBehaviour {
 			
 		}
 		else
-			lineRend.material.color = Color.Lerp( 	  new Color(0,1,0), new Color(1,0,0),((Vector3.Distance(Players[0].transform.position,Players[1].transform.position) - ropeLen)/ ropeTolerance));
+			lineRend.material.color = Color.Lerp( 	  Color.green, Color.red,((Vector3.Distance(Players[0].transform.position,Players[1].transform.position) - ropeLen)/ ropeTolerance));
 
 
 		//Temp Skin buttons.
