@@ -380,7 +380,8 @@ public class CharacterSelect : MonoBehaviour
 
                 cost.text = "Select";
                 cost.GetComponentInParent<Button>().onClick.RemoveAllListeners();
-                cost.GetComponentInParent<Button>().onClick.AddListener(delegate { Select(i); });
+                int final = i;
+                cost.GetComponentInParent<Button>().onClick.AddListener(delegate { Select(final); });
                 EpicPanel.SetActive(false);
 
                 // Buying an epic skin also turns ads off.
