@@ -42,11 +42,11 @@ public class ChallengeModePrefab : MonoBehaviour
     if (inst != null && inst == this && !quitting)
     {
       inst = null;
-      var neww = Instantiate(myPrefab);
-      neww.GetComponent<ChallengeModePrefab>().myPrefab = myPrefab;
+      var newInstance = Instantiate(myPrefab);
+      newInstance.GetComponent<ChallengeModePrefab>().myPrefab = myPrefab;
       // TrimEnd removes any trailing characters from the set in "(Clone)", not the exact suffix.
-      neww.name = neww.name.TrimEnd("(Clone)".ToCharArray());
-      DontDestroyOnLoad(neww);
+      newInstance.name = newInstance.name.TrimEnd("(Clone)".ToCharArray());
+      DontDestroyOnLoad(newInstance);
       Destroy(this.gameObject);
     }
 
@@ -90,8 +90,8 @@ public class ChallengeModePrefab : MonoBehaviour
 
     // If no skin matches characterUnlock, characterUnlockID stays 0 and the first skin is
     // rewarded.
-    int ID_count = PlayerController.instance.skinInfo.Length;
-    for (int i = 0; i < ID_count; i++)
+    int skinCount = PlayerController.instance.skinInfo.Length;
+    for (int i = 0; i < skinCount; i++)
     {
       if (PlayerController.instance.skinInfo[i].name.Equals(characterUnlock))
       {
@@ -143,10 +143,10 @@ public class ChallengeModePrefab : MonoBehaviour
   {
 		// Builds the progress key from the enum name, e.g. christmas becomes "ChristmasChallenge";
 		// an unsaved key counts as level 1.
-		string a_currentLevelPrefString = char.ToUpper(challengeType.ToString()[0]) + challengeType.ToString().Substring(1) + "Challenge";
+		string levelPrefKey = char.ToUpper(challengeType.ToString()[0]) + challengeType.ToString().Substring(1) + "Challenge";
     // Reward only when this is the current unlocked level; replaying an earlier level instead ends
     // the run.
-    if (PlayerPrefs.GetInt(a_currentLevelPrefString, 1) == levelID)
+    if (PlayerPrefs.GetInt(levelPrefKey, 1) == levelID)
     {
       var gameSkin = PlayerController.instance.skinInfo[characterUnlockID];
       AdventRewardMeshSpawner.instances[challengeType].SetObjectsToSpawn(gameSkin.player1Model, gameSkin.player2Model, gameSkin.name);
@@ -166,9 +166,9 @@ public class ChallengeModePrefab : MonoBehaviour
 
       SkinManager.SavePurchases();
       EnterChallengeLevel.ShouldShowOnReload = true;
-      if (PlayerPrefs.GetInt(a_currentLevelPrefString, 1) == levelID)
+      if (PlayerPrefs.GetInt(levelPrefKey, 1) == levelID)
       {
-        PlayerPrefs.SetInt(a_currentLevelPrefString, levelID + 1);
+        PlayerPrefs.SetInt(levelPrefKey, levelID + 1);
         EnterChallengeLevel.ShouldPlayUnlockAnim[challengeType] = true;
       }
     }

@@ -14,20 +14,20 @@ public class ChangeValue : MonoBehaviour {
 
         // A stored value of 0 is treated as unset, so a real saved 0 keeps the component's
         // default.
-        float num = PlayerPrefs.GetFloat(pref);
+        float savedValue = PlayerPrefs.GetFloat(pref);
         if(m_slider != null)
-            m_slider.value = (num == 0 ? m_slider.value : num);
+            m_slider.value = (savedValue == 0 ? m_slider.value : savedValue);
         if (m_input != null)
-            m_input.text = (num == 0 ? m_input.text : num.ToString()); 
+            m_input.text = (savedValue == 0 ? m_input.text : savedValue.ToString()); 
     }
 	
 	public void SetValue(string val)
     {
-        float num;
+        float parsedValue;
         // Text that is not a number, such as an emptied field, leaves the slider as it was.
-        if(m_slider != null && float.TryParse(val, out num))
+        if(m_slider != null && float.TryParse(val, out parsedValue))
         {
-            m_slider.value = num;
+            m_slider.value = parsedValue;
         }
         if(m_input != null)
         {

@@ -116,12 +116,12 @@ public class CharacterSelect : MonoBehaviour
             EnableAndDisableButton((PLAYSIDEBUTTONS)i, false);
         }
 
-		int ID = PlayerController.instance.skinInfo.Length;
-		containers = new GameObject[ID];
+		int skinCount = PlayerController.instance.skinInfo.Length;
+		containers = new GameObject[skinCount];
         // Strip width is skin count times spacing plus padding, e.g. 10 skins at 200 spacing and
         // 50 padding each side gives 2100.
-        playerLocator.GetComponent<RectTransform>().sizeDelta = new Vector2(ID * playerLocator.spacing + playerLocator.padding.left + playerLocator.padding.right, playerLocator.GetComponent<RectTransform>().sizeDelta.y);
-        for (int i = 0; i < ID; i++)
+        playerLocator.GetComponent<RectTransform>().sizeDelta = new Vector2(skinCount * playerLocator.spacing + playerLocator.padding.left + playerLocator.padding.right, playerLocator.GetComponent<RectTransform>().sizeDelta.y);
+        for (int i = 0; i < skinCount; i++)
         {
             containers[i] = new GameObject();
             containers[i].transform.SetParent(playerLocator.transform);

@@ -535,13 +535,13 @@ public class PlayerController : MonoBehaviour {
 	{
 		SetImpulseDirectionY (float.Parse (y));
 	}
-	public void SetImpulseAmount(float vel)
+	public void SetImpulseAmount(float amount)
 	{
-		PlayerObject.impulseForce = vel;
+		PlayerObject.impulseForce = amount;
 	}
-	public void SetImpulseAmount(string vel)
+	public void SetImpulseAmount(string amount)
 	{
-		SetImpulseAmount(float.Parse (vel));
+		SetImpulseAmount(float.Parse (amount));
 	}
 	public void SetPerFrameVelocity(float vel)
 	{
@@ -551,20 +551,20 @@ public class PlayerController : MonoBehaviour {
 	{
 		SetPerFrameVelocity(float.Parse(vel));
 	}
-	public void SetTouchHoldTime(float vel)
+	public void SetTouchHoldTime(float holdTime)
 	{
 	}
-	public void SetTouchHoldTime(string vel)
+	public void SetTouchHoldTime(string holdTime)
 	{
-		SetTouchHoldTime(float.Parse (vel));
+		SetTouchHoldTime(float.Parse (holdTime));
 	}
-	public void SetPullDistance(float vel)
+	public void SetPullDistance(float distance)
 	{
-		PlayerObject.pullDistance = vel;
+		PlayerObject.pullDistance = distance;
 	}
-	public void SetPullDistance(string vel)
+	public void SetPullDistance(string distance)
 	{
-		SetPullDistance(float.Parse(vel));
+		SetPullDistance(float.Parse(distance));
 	}
 	public void SetTimeScale(float scale)
 	{

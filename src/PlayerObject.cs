@@ -115,7 +115,7 @@ public class PlayerObject : MonoBehaviour
 
         // This prewarms the shared wall-hit pool with 10 instances. All are taken out before any
         // is recycled, so 10 distinct objects get created rather than one reused object.
-        GameObject[] temp = new GameObject[10];
+        GameObject[] prewarmed = new GameObject[10];
 
         // The pool is static and shared by both players, so only the player who starts with the
         // turn clears it. Otherwise the second Start would wipe the first one's prewarm.
@@ -126,12 +126,12 @@ public class PlayerObject : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            temp[i] = wallHitPFX.RetrieveOrCreate(landingPFX.gameObject);
+            prewarmed[i] = wallHitPFX.RetrieveOrCreate(landingPFX.gameObject);
         }
 
         for (int i = 0; i < 10; i++)
         {
-            wallHitPFX.Recycle(temp[i]);
+            wallHitPFX.Recycle(prewarmed[i]);
         }
 
         if (GameController.CheckpointSystem)
@@ -590,29 +590,29 @@ public class PlayerObject : MonoBehaviour
             if(Mathf.Abs(transform.position.x - otherPlayerObject.transform.position.x) < 1f && otherPlayerObject.isGrounded)
                 myEmojiHandler.DrawEmojis("Hearts", otherPlayerObject.myEmojiHandler);
 
-            Vector2 temp1;
-            temp1 = new Vector2();
+            Vector2 contactCentre;
+            contactCentre = new Vector2();
             int pointCount = 0;
-            Vector3[] temp2 = new Vector3[2];
+            Vector3[] floorContacts = new Vector3[2];
             for (int i = 0; i < col.contacts.Length; i++)
             {
                 if (Mathf.Abs(col.contacts[i].normal.y) > 0.5f)
                 {
                     pointCount++;
-                    temp1 += col.contacts[i].point;
-                    temp2[i] = col.contacts[i].point;
+                    contactCentre += col.contacts[i].point;
+                    floorContacts[i] = col.contacts[i].point;
                 }
             }
 
             // The average of the floor contacts gives the landing point relative to the body
             // centre.
-            temp1 /= pointCount;
+            contactCentre /= pointCount;
 
             int feetDirection = 1;
-            if (temp1.x < transform.position.x)
+            if (contactCentre.x < transform.position.x)
                 feetDirection *= -1;
 
-            float difference = temp1.x - transform.position.x;
+            float difference = contactCentre.x - transform.position.x;
 
             // This is the offset as a fraction of the half-width. With extents 0.5 and an offset
             // of 0.3 it gives 0.6, which exceeds the default 0.5, so rotation is unfrozen and the

@@ -26,8 +26,8 @@ public class SkinManager : MonoBehaviour {
 
 	void Start() {
 		if(!hasLoaded) {
-			string val = PlayerPrefs.GetString("Players");
-			if(string.IsNullOrEmpty(val)) {
+			string saved = PlayerPrefs.GetString("Players");
+			if(string.IsNullOrEmpty(saved)) {
 				// With nothing saved, only "Climbers" is unlocked. It is not written to
 				// PlayerPrefs until SavePurchases runs.
 				UnlockChar("Climbers");
@@ -35,16 +35,16 @@ public class SkinManager : MonoBehaviour {
 				return;
 			}
 			// A trailing '+' and blank entries are skipped, and duplicates are dropped.
-			val = val.TrimEnd(new []{'+'});
-			string[] val2 = val.Split(new char[]{'+'} );
-			if(val2 != null) {
-				int len = val2.Length;
+			saved = saved.TrimEnd(new []{'+'});
+			string[] savedNames = saved.Split(new char[]{'+'} );
+			if(savedNames != null) {
+				int len = savedNames.Length;
 				for(int i = 0; i < len; i ++) {
-					if(string.IsNullOrEmpty(val2[i].Trim())) {
+					if(string.IsNullOrEmpty(savedNames[i].Trim())) {
 						continue;
 					}
-					if(!unlockedCharacters.Contains(val2[i])) {
-						unlockedCharacters.Add(val2[i]);
+					if(!unlockedCharacters.Contains(savedNames[i])) {
+						unlockedCharacters.Add(savedNames[i]);
 					}
 				}
 			}
