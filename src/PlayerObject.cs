@@ -382,8 +382,8 @@ public class PlayerObject : MonoBehaviour
             // jumpSpeed is authored as progress per 60 fps frame (0.01666 s). Dividing by that and
             // multiplying by deltaTime keeps the jump pace independent of frame rate. At 30 fps a
             // curve value of 1 advances timer by about 2.
-            float wTime = (PlayerVars.instance.jumpSpeed.Evaluate(timer)/0.01666f) * Time.deltaTime;
-            timer += wTime;
+            float timerStep = (PlayerVars.instance.jumpSpeed.Evaluate(timer)/0.01666f) * Time.deltaTime;
+            timer += timerStep;
             // x maps timer/JumpTime onto the full horizontal span of the current, possibly
             // stretched, curve.
             float x = currentJumpCurve.keys[currentJumpCurve.length - 1].time * (timer / JumpTime);
